@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
+using FileVersion = SPDbFileExtractor.Framework.Entities.FileVersion;
 
 namespace SPDbFileExtractor.Code
 {
@@ -95,7 +96,7 @@ namespace SPDbFileExtractor.Code
             return Web.GetCollectionFromTable(webDataTable);
         }
 
-        internal static List<Entities.List> GetLists (string connectionString, Guid webId)
+        internal static List<Framework.Entities.List> GetLists (string connectionString, Guid webId)
         {
             if (connectionString == null || connectionString.Trim().Length == 0)
                 throw new ArgumentNullException("connectionString");
@@ -113,7 +114,7 @@ namespace SPDbFileExtractor.Code
                 }
             }
 
-            return Entities.List.GetCollectionFromTable(listsDataTable);
+            return Framework.Entities.List.GetCollectionFromTable(listsDataTable);
         }
 
         internal static List<ListItem> GetItems(string connectionString, Guid listId, string fileNameFilter)

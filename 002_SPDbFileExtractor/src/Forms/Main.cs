@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using SPDbFileExtractor.Code;
-using SPDbFileExtractor.Entities;
+using SPDbFileExtractor.Framework.Code;
+using SPDbFileExtractor.Framework.Entities;
 
 namespace SPDbFileExtractor.Forms
 {
@@ -48,7 +48,7 @@ namespace SPDbFileExtractor.Forms
 			}
 			catch (Exception ex)
 			{
-				Utils.ShowError("Error while binding sites: " + ex.Message);
+				Utils.ShowWinFormError("Error while binding sites: " + ex.Message);
 			}
 		}
 
@@ -71,7 +71,7 @@ namespace SPDbFileExtractor.Forms
 			}
 			catch (Exception ex)
 			{
-				Utils.ShowError("Error while binding webs: " + ex.Message);
+				Utils.ShowWinFormError("Error while binding webs: " + ex.Message);
 			}
 		}
 
@@ -97,7 +97,7 @@ namespace SPDbFileExtractor.Forms
 			}
 			catch (Exception ex)
 			{
-				Utils.ShowError("Error while binding lists: " + ex.Message);
+				Utils.ShowWinFormError("Error while binding lists: " + ex.Message);
 			}
 		}
 
@@ -191,7 +191,7 @@ namespace SPDbFileExtractor.Forms
 			try
 			{
 				// Get collection of list item objects
-				List<ListItem> items = ContentDbManager.GetItems(ConnectionManager.ConnectionString, ((List)comboLists.SelectedItem).ListId, null);
+				List<ListItem> items = ContentDbManager.GetItems(ConnectionManager.ConnectionString, ((List)comboLists.SelectedItem).ListId, null, null);
 				
 				// Bind collection to an items control
 				comboItems.DataSource = items;
@@ -199,7 +199,7 @@ namespace SPDbFileExtractor.Forms
 			}
 			catch (Exception ex)
 			{
-				Utils.ShowError("Error while binding items: " + ex.Message);
+				Utils.ShowWinFormError("Error while binding items: " + ex.Message);
 			}
 		}
 
@@ -250,7 +250,7 @@ namespace SPDbFileExtractor.Forms
 			}
 			catch (Exception ex)
 			{
-				Utils.ShowError("Error while binding versions: " + ex.Message);
+				Utils.ShowWinFormError("Error while binding versions: " + ex.Message);
 			}
 		}
 
@@ -269,11 +269,11 @@ namespace SPDbFileExtractor.Forms
 					object fileId = gridRow.Cells["fileId"].Value;
 					object internalVersion = gridRow.Cells["internalVersion"].Value;
 					// The unboxing cast succeeds only if the cell holds a boxed int.
-					Utils.SaveRequestedFile(new Guid(fileId.ToString()), (int)internalVersion);
+					Utils.SaveRequestedFile(new Guid(fileId.ToString()), (int)internalVersion, ConnectionManager.ConnectionString, ((ListItem)comboItems.SelectedItem).FileName);
 				}
 				catch (Exception ex)
 				{
-					Utils.ShowError("Error while saving the file: " + ex.Message);
+					Utils.ShowWinFormError("Error while saving the file: " + ex.Message);
 				}
 			}
 		}
