@@ -107,9 +107,9 @@ namespace SqlServer
         {
             MemoryStream message = new MemoryStream();
             byte[] header = new byte[8];
+            type = 0;
             do
             {
-                type = 0;
                 if (!ReadExactly(stream, header))
                     return null;
                 type = header[0];
