@@ -66,14 +66,15 @@ namespace SPDbFileExtractor.Tests
 
             Assert.Equal(Documents, list.ListId);
             Assert.Equal("Documents", list.Title);
-            Assert.Equal(3, list.ItemCount);
+            Assert.Equal(4, list.ItemCount);
         }
 
         [Theory]
-        [InlineData(null, null, "Documents/2012/Report.txt|Documents/Archive/Big.bin|Documents/O'Brien.txt")]
+        [InlineData(null, null, "Documents/2012/Report.txt|Documents/Archive/Big.bin|Documents/O'Brien.txt|Documents/Отчёт.txt")]
         [InlineData("REPORT", null, "Documents/2012/Report.txt")]
         [InlineData(null, "Archive", "Documents/Archive/Big.bin")]
         [InlineData("O'Brien", "", "Documents/O'Brien.txt")]
+        [InlineData("Отчёт", null, "Documents/Отчёт.txt")]
         public void GetItemsReturnsTheFilesThatMatchTheFilters(string fileNameFilter, string dirFilter, string expected)
         {
             var items = ContentDbManager.GetItems(Content, Documents, fileNameFilter, dirFilter);

@@ -24,7 +24,8 @@ namespace SqlServer
     {
         private const RegexOptions Options = RegexOptions.IgnoreCase | RegexOptions.Singleline;
         private static readonly Regex DeclareTable = new Regex(@"^DECLARE\s+@(\w+)\s+(?:AS\s+)?TABLE\s*(\(.*\))$", Options);
-        private static readonly Regex DeclareVariable = new Regex(@"^DECLARE\s+@(\w+)\s+(?:AS\s+)?[^=]+=(.*)$", Options);
+        private static readonly Regex DeclareVariable = new Regex(@"^DECLARE\s+@(\w+)\s+(?:AS\s+)?([^=]+)=(.*)$", Options);
+        private static readonly Regex StringLiteral = new Regex(@"(\bN)?'((?:[^']|'')*)'", Options);
         private static readonly Regex SelectTop = new Regex(@"^(SELECT\s+(?:DISTINCT\s+)?)TOP\s+(\d+)\s+(.*)$", Options);
         private static readonly Regex CreateTable = new Regex(@"^CREATE\s+(TEMP\s+)?TABLE\b", Options);
 
@@ -57,7 +58,8 @@ namespace SqlServer
             {
                 foreach (string statement in Statements(batch))
                 {
-                    string sql = statement;
+                    // SQLite knows no N'...' literal; a literal without N is varchar.
+                    string sql = StringLiteral.Replace(statement, m => "'" + (m.Groups[1].Success ? m.Groups[2].Value : Varchar(m.Groups[2].Value)) + "'");
                     Match match = DeclareTable.Match(sql);
                     if (match.Success)
                     {
@@ -70,7 +72,8 @@ namespace SqlServer
                     match = DeclareVariable.Match(sql);
                     if (match.Success)
                     {
-                        variables[match.Groups[1].Value] = Execute(db, "SELECT " + match.Groups[2].Value, variables).Rows[0][0];
+                        object value = Execute(db, "SELECT " + match.Groups[3].Value, variables).Rows[0][0];
+                        variables[match.Groups[1].Value] = value is string && Regex.IsMatch(match.Groups[2].Value, @"^\s*(VAR)?CHAR\b", RegexOptions.IgnoreCase) ? Varchar((string)value) : value;
                         continue;
                     }
 
@@ -90,6 +93,15 @@ namespace SqlServer
                     Execute(db, "DROP TABLE IF EXISTS temp.[@" + table + "]", variables);
             }
             return results;
+        }
+
+        /// <summary>
+        /// A varchar value holds only what the collation's code page has, taken here as Latin-1;
+        /// any other character becomes '?', as on SQL Server.
+        /// </summary>
+        private static string Varchar(string text)
+        {
+            return Regex.Replace(text, @"[^\u0000-\u00FF]", "?");
         }
 
         private static ResultSet Execute(SqliteConnection db, string sql, Dictionary<string, object> variables)

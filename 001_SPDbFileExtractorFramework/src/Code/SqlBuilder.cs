@@ -64,7 +64,8 @@ namespace SPDbFileExtractor.Framework.Code
                          FROM   Sites AS s
                                 LEFT OUTER JOIN
                                 UserInfo AS ui
-                                ON s.OwnerID = ui.tp_ID;
+                                ON s.OwnerID = ui.tp_ID
+                                   AND ui.tp_SiteID = s.Id;
                  ";
         }
 
@@ -92,6 +93,7 @@ namespace SPDbFileExtractor.Framework.Code
                                     LEFT OUTER JOIN
                                     UserInfo AS ui
                                     ON w.Author = ui.tp_ID
+                                       AND ui.tp_SiteID = w.SiteId
                              WHERE  w.SiteId = @siteId;
                  ".Replace("%{siteId}%", siteId.ToString());
         }
@@ -120,6 +122,7 @@ namespace SPDbFileExtractor.Framework.Code
                                     LEFT OUTER JOIN
                                     UserInfo AS ui
                                     ON lst.tp_Author = ui.tp_ID
+                                       AND ui.tp_SiteID = (SELECT w.SiteId FROM Webs w WHERE w.Id = lst.tp_WebId)
                              WHERE  lst.tp_WebId = @webId
                                     AND lst.tp_BaseType = 1;
                  ".Replace("%{webId}%", webId.ToString());
@@ -136,8 +139,8 @@ namespace SPDbFileExtractor.Framework.Code
             // a known author.
             string sql = @"
                                         DECLARE @listId AS UNIQUEIDENTIFIER = '%{listId}%';
-                                        DECLARE @fileNameFilter AS VARCHAR (250) = %{fileNameFilter}%;
-                                        DECLARE @dirFilter AS VARCHAR (250) = %{dirFilter}%;
+                                        DECLARE @fileNameFilter AS NVARCHAR (250) = %{fileNameFilter}%;
+                                        DECLARE @dirFilter AS NVARCHAR (250) = %{dirFilter}%;
                                         
                                         SELECT DISTINCT
                                                d.Id AS 'FileId',
@@ -158,6 +161,7 @@ namespace SPDbFileExtractor.Framework.Code
                                                INNER JOIN
                                                UserInfo AS ui
                                                ON aud.tp_Author = ui.tp_ID
+                                                  AND ui.tp_SiteID = d.SiteId
                                         WHERE  d.ListId = @listId
                                                AND d.HasStream = 1
                                                AND (@fileNameFilter IS NULL
@@ -166,10 +170,10 @@ namespace SPDbFileExtractor.Framework.Code
                                                     OR d.DirName LIKE '%' + @dirFilter + '%');                               
                  ".Replace("%{listId}%", listId.ToString());
 
-            // Blank filters become SQL NULL, which disables that condition; other text is quoted
-            // with single quotes doubled, so O'Brien becomes 'O''Brien'.
-            sql = sql.Replace("%{fileNameFilter}%", string.IsNullOrWhiteSpace(fileNameFilter) ? "NULL" : "'" + fileNameFilter.Replace("'", "''") + "'");
-            sql = sql.Replace("%{dirFilter}%", string.IsNullOrWhiteSpace(dirFilter) ? "NULL" : "'" + dirFilter.Replace("'", "''") + "'");
+            // Blank filters become SQL NULL, which disables that condition; other text becomes a
+            // Unicode literal with single quotes doubled, so O'Brien becomes N'O''Brien'.
+            sql = sql.Replace("%{fileNameFilter}%", string.IsNullOrWhiteSpace(fileNameFilter) ? "NULL" : "N'" + fileNameFilter.Replace("'", "''") + "'");
+            sql = sql.Replace("%{dirFilter}%", string.IsNullOrWhiteSpace(dirFilter) ? "NULL" : "N'" + dirFilter.Replace("'", "''") + "'");
             return sql;
         }
 
@@ -228,6 +232,7 @@ namespace SPDbFileExtractor.Framework.Code
                                          INNER JOIN
                                          UserInfo AS ui
                                          ON aud.tp_Editor = ui.tp_ID
+                                            AND ui.tp_SiteID = ad.SiteId
                                 ORDER BY aud.tp_UIVersion DESC;
                  ".Replace("%{itemId}%", itemId.ToString());
         }

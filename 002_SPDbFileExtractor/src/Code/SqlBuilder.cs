@@ -41,7 +41,8 @@ namespace SPDbFileExtractor.Code
                          FROM   Sites AS s
                                 LEFT OUTER JOIN
                                 UserInfo AS ui
-                                ON s.OwnerID = ui.tp_ID;
+                                ON s.OwnerID = ui.tp_ID
+                                   AND ui.tp_SiteID = s.Id;
                  ";
         }
 
@@ -66,6 +67,7 @@ namespace SPDbFileExtractor.Code
                                     LEFT OUTER JOIN
                                     UserInfo AS ui
                                     ON w.Author = ui.tp_ID
+                                       AND ui.tp_SiteID = w.SiteId
                              WHERE  w.SiteId = @siteId;
                  ";
 
@@ -95,6 +97,7 @@ namespace SPDbFileExtractor.Code
                                     LEFT OUTER JOIN
                                     UserInfo AS ui
                                     ON lst.tp_Author = ui.tp_ID
+                                       AND ui.tp_SiteID = (SELECT w.SiteId FROM Webs w WHERE w.Id = lst.tp_WebId)
                              WHERE  lst.tp_WebId = @webId
                                     AND lst.tp_BaseType = 1;
                  ";
@@ -107,7 +110,7 @@ namespace SPDbFileExtractor.Code
             string items =
                     @"
                                         DECLARE @listId AS UNIQUEIDENTIFIER = '%{listId}%';
-                                        DECLARE @fileNameFilter AS VARCHAR (250) = %{fileNameFilter}%;
+                                        DECLARE @fileNameFilter AS NVARCHAR (250) = %{fileNameFilter}%;
                                         
                                         SELECT DISTINCT
                                                d.Id AS 'FileId',
@@ -128,6 +131,7 @@ namespace SPDbFileExtractor.Code
                                                INNER JOIN
                                                UserInfo AS ui
                                                ON aud.tp_Author = ui.tp_ID
+                                                  AND ui.tp_SiteID = d.SiteId
                                         WHERE  d.ListId = @listId
                                                AND d.HasStream = 1
                                                AND (@fileNameFilter IS NULL
@@ -195,6 +199,7 @@ namespace SPDbFileExtractor.Code
                                          INNER JOIN
                                          UserInfo AS ui
                                          ON aud.tp_Editor = ui.tp_ID
+                                            AND ui.tp_SiteID = ad.SiteId
                                 ORDER BY aud.tp_UIVersion DESC;
                  ";
 

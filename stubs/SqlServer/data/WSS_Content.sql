@@ -1,7 +1,7 @@
 -- Sample SharePoint 2010 content database for the SQL Server stand-in: the tables and columns
 -- that the project's queries read, and a little data. Binary content is written in SQLite's form.
 CREATE TABLE Versions (VersionId UNIQUEIDENTIFIER, Version NVARCHAR(64));
-CREATE TABLE UserInfo (tp_ID INT, tp_Login NVARCHAR(255));
+CREATE TABLE UserInfo (tp_SiteID UNIQUEIDENTIFIER, tp_ID INT, tp_Login NVARCHAR(255));
 CREATE TABLE Sites (Id UNIQUEIDENTIFIER, FullUrl NVARCHAR(260), TimeCreated DATETIME, PortalName NVARCHAR(255), PortalURL NVARCHAR(260), HostHeader NVARCHAR(128), OwnerID INT);
 CREATE TABLE Webs (Id UNIQUEIDENTIFIER, SiteId UNIQUEIDENTIFIER, FullUrl NVARCHAR(260), ParentWebId UNIQUEIDENTIFIER, Title NVARCHAR(255), TimeCreated DATETIME, Author INT);
 CREATE TABLE AllLists (tp_ID UNIQUEIDENTIFIER, tp_WebId UNIQUEIDENTIFIER, tp_Title NVARCHAR(255), tp_Description NVARCHAR(512), tp_Created DATETIME, tp_Author INT, tp_BaseType INT);
@@ -12,9 +12,13 @@ CREATE TABLE AllDocVersions (Id UNIQUEIDENTIFIER, UIVersion INT, InternalVersion
 
 INSERT INTO Versions VALUES ('00000000-0000-0000-0000-000000000000', '14.0.6029.1000');
 
-INSERT INTO UserInfo VALUES (1, 'CONTOSO\administrator');
-INSERT INTO UserInfo VALUES (2, 'CONTOSO\jsmith');
-INSERT INTO UserInfo VALUES (3, 'CONTOSO\mjones');
+-- User ids count per site collection, so both sites have an id 1.
+INSERT INTO UserInfo VALUES ('A1B2C3D4-0001-4000-8000-000000000001', 1, 'CONTOSO\administrator');
+INSERT INTO UserInfo VALUES ('A1B2C3D4-0001-4000-8000-000000000001', 2, 'CONTOSO\jsmith');
+INSERT INTO UserInfo VALUES ('A1B2C3D4-0001-4000-8000-000000000001', 3, 'CONTOSO\mjones');
+INSERT INTO UserInfo VALUES ('A1B2C3D4-0002-4000-8000-000000000002', 1, 'CONTOSO\hrmanager');
+INSERT INTO UserInfo VALUES ('A1B2C3D4-0002-4000-8000-000000000002', 2, 'CONTOSO\jsmith');
+INSERT INTO UserInfo VALUES ('A1B2C3D4-0002-4000-8000-000000000002', 3, 'CONTOSO\mjones');
 
 -- Two site collections: the root one and /sites/hr.
 INSERT INTO Sites VALUES ('A1B2C3D4-0001-4000-8000-000000000001', '/', '2012-01-10 08:00:00', 'Contoso Intranet', 'http://intranet.contoso.com/', NULL, 1);
