@@ -30,41 +30,43 @@ namespace SPDbFileExtractor.Framework.Code
         {
             try
             {
-                DataConnectionDialog dcd = new DataConnectionDialog();
-                dcd.DataSources.Add(DataSource.SqlDataSource);
-                if (DataConnectionDialog.Show(dcd) == DialogResult.OK)
+                using (DataConnectionDialog dcd = new DataConnectionDialog())
                 {
-                    // The dialog can return a server-only connection; without an Initial Catalog
-                    // there is no database to check, so the choice is rejected before any query
-                    // runs.
-                    if (dcd.ConnectionString == null || !dcd.ConnectionString.Contains("Initial Catalog"))
+                    dcd.DataSources.Add(DataSource.SqlDataSource);
+                    if (DataConnectionDialog.Show(dcd) == DialogResult.OK)
                     {
-                        ConnectionValid = false;
-                        Utils.ShowWinFormError("You must select a content database before continuing.");
-                        return;
-                    }
-                    // VerifyDbVersion also sets ConnectionValid itself; the assignments below
-                    // repeat that result for the dialog paths.
-                    bool dbValid = ContentDbManager.VerifyDbVersion(dcd.ConnectionString);
-                    if (!dbValid)
-                    {
-                        ConnectionValid = false;
-                        Utils.ShowWinFormError("Selected DB is not content DB or is incorrect version.");
-                        return;
+                        // The dialog can return a server-only connection; without an Initial Catalog
+                        // there is no database to check, so the choice is rejected before any query
+                        // runs.
+                        if (dcd.ConnectionString == null || !dcd.ConnectionString.Contains("Initial Catalog"))
+                        {
+                            ConnectionValid = false;
+                            Utils.ShowWinFormError("You must select a content database before continuing.");
+                            return;
+                        }
+                        // VerifyDbVersion also sets ConnectionValid itself; the assignments below
+                        // repeat that result for the dialog paths.
+                        bool dbValid = ContentDbManager.VerifyDbVersion(dcd.ConnectionString);
+                        if (!dbValid)
+                        {
+                            ConnectionValid = false;
+                            Utils.ShowWinFormError("Selected DB is not content DB or is incorrect version.");
+                            return;
+                        }
+                        else
+                        {
+                            ConnectionValid = true;
+                            // The connection string is stored only after verification passes, so a
+                            // rejected choice keeps the previous string.
+                            ConnectionString = dcd.ConnectionString;
+                        }
                     }
                     else
                     {
-                        ConnectionValid = true;
-                        // The connection string is stored only after verification passes, so a
-                        // rejected choice keeps the previous string.
-                        ConnectionString = dcd.ConnectionString;
+                        // Cancelling the dialog marks the connection invalid but leaves any earlier
+                        // connection string in place.
+                        ConnectionValid = false;
                     }
-                }
-                else
-                {
-                    // Cancelling the dialog marks the connection invalid but leaves any earlier
-                    // connection string in place.
-                    ConnectionValid = false;
                 }
             }
             catch (Exception ex)

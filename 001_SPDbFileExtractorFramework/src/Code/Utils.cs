@@ -44,26 +44,28 @@ namespace SPDbFileExtractor.Framework.Code
         /// <param name="fileName">Initial file name to suggest.</param>
         public static void SaveRequestedFile(Guid fileId, int version, string connectionString, string fileName)
         {
-            // The database is read before the dialog opens, so a missing version returns silently
-            // and no dialog is shown.
+            // The database is read before the dialog opens, so a missing version or stream returns
+            // silently and no dialog is shown.
             var contentEntity = ContentDbManager.GetItemContent(connectionString, fileId, version);
 
-            if (contentEntity == null)
+            if (contentEntity == null || contentEntity.Content == null)
                 return;
 
-            SaveFileDialog sfd = new SaveFileDialog();
-            sfd.OverwritePrompt = true;
-            sfd.CheckPathExists = true;
-            sfd.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory);
-            sfd.Title = "Choose save location for extracted file...";
-            sfd.FileName = fileName;
-            sfd.SupportMultiDottedExtensions = true;
-            
-            if (sfd.ShowDialog() == DialogResult.OK)
+            using (SaveFileDialog sfd = new SaveFileDialog())
             {
-                // Writes the whole content in one call; the dialog has already asked before
-                // overwriting an existing file.
-                System.IO.File.WriteAllBytes(sfd.FileName, contentEntity.Content);
+                sfd.OverwritePrompt = true;
+                sfd.CheckPathExists = true;
+                sfd.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory);
+                sfd.Title = "Choose save location for extracted file...";
+                sfd.FileName = fileName;
+                sfd.SupportMultiDottedExtensions = true;
+            
+                if (sfd.ShowDialog() == DialogResult.OK)
+                {
+                    // Writes the whole content in one call; the dialog has already asked before
+                    // overwriting an existing file.
+                    System.IO.File.WriteAllBytes(sfd.FileName, contentEntity.Content);
+                }
             }
         }
 

@@ -32,39 +32,40 @@ namespace SPDbFileExtractor.Code
         {
             try
             {
-                DataConnectionDialog dcd = new DataConnectionDialog();
-
-                dcd.DataSources.Add(DataSource.SqlDataSource);
-
-                if (DataConnectionDialog.Show(dcd) == System.Windows.Forms.DialogResult.OK)
+                using (DataConnectionDialog dcd = new DataConnectionDialog())
                 {
-                    // A string without "Initial Catalog" names only a server. All queries use
-                    // unqualified table names and must run inside the chosen database.
-                    if(dcd.ConnectionString == null || !dcd.ConnectionString.Contains("Initial Catalog"))
+                    dcd.DataSources.Add(DataSource.SqlDataSource);
+
+                    if (DataConnectionDialog.Show(dcd) == System.Windows.Forms.DialogResult.OK)
                     {
-                        ConnectionValid = false;
-                        Utils.ShowError("You must select database before continuing.");
-                    }
-                    else
-                    {
-                        // VerifyDbVersion returns false instead of throwing, so an unreachable
-                        // server also ends up in this branch.
-                        bool validDbVersion = ContentDbManager.VerifyDbVersion(dcd.ConnectionString);
-                        if (!validDbVersion)
+                        // A string without "Initial Catalog" names only a server. All queries use
+                        // unqualified table names and must run inside the chosen database.
+                        if(dcd.ConnectionString == null || !dcd.ConnectionString.Contains("Initial Catalog"))
                         {
                             ConnectionValid = false;
-                            Utils.ShowError("Invalid version of content database.");
+                            Utils.ShowError("You must select database before continuing.");
                         }
                         else
                         {
-                            ConnectionValid = true;
-                            ConnectionString = dcd.ConnectionString;
+                            // VerifyDbVersion returns false instead of throwing, so an unreachable
+                            // server also ends up in this branch.
+                            bool validDbVersion = ContentDbManager.VerifyDbVersion(dcd.ConnectionString);
+                            if (!validDbVersion)
+                            {
+                                ConnectionValid = false;
+                                Utils.ShowError("Invalid version of content database.");
+                            }
+                            else
+                            {
+                                ConnectionValid = true;
+                                ConnectionString = dcd.ConnectionString;
+                            }
                         }
                     }
-                }
-                else
-                {
-                    ConnectionValid = false;
+                    else
+                    {
+                        ConnectionValid = false;
+                    }
                 }
             }
             catch (Exception e)

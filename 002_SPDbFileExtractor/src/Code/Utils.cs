@@ -26,26 +26,28 @@ namespace SPDbFileExtractor.Code
         }
 
         /// <summary>
-        /// Content is fetched before the dialog opens. When no stream matches, the method returns
-        /// without any prompt or message. Database exceptions are not caught here.
+        /// Content is fetched before the dialog opens. When no stream matches, or it holds no
+        /// content, the method returns without any prompt or message. Database exceptions are not caught here.
         /// </summary>
         internal static void SaveRequestedFile(Guid fileId, int version)
         {
             FileContent fileContent = ContentDbManager.GetItemContent(ConnectionManager.ConnectionString, fileId, version);
 
-            if (fileContent == null)
+            if (fileContent == null || fileContent.Content == null)
                 return;
 
-            SaveFileDialog saveDialog = new SaveFileDialog();
-            saveDialog.OverwritePrompt = true;
-            saveDialog.CheckPathExists = true;
-            saveDialog.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory);
-            saveDialog.Title = "Choose save location for extracted file...";
-
-            if(saveDialog.ShowDialog() == DialogResult.OK)
+            using (SaveFileDialog saveDialog = new SaveFileDialog())
             {
-                // Replaces an existing file; OverwritePrompt has already asked the user.
-                File.WriteAllBytes(saveDialog.FileName, fileContent.Content);
+                saveDialog.OverwritePrompt = true;
+                saveDialog.CheckPathExists = true;
+                saveDialog.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory);
+                saveDialog.Title = "Choose save location for extracted file...";
+
+                if(saveDialog.ShowDialog() == DialogResult.OK)
+                {
+                    // Replaces an existing file; OverwritePrompt has already asked the user.
+                    File.WriteAllBytes(saveDialog.FileName, fileContent.Content);
+                }
             }
         }
     }
