@@ -1,4 +1,5 @@
 using System;
+using System.Data.SqlClient;
 using System.Linq;
 using SPDbFileExtractor.Framework.Code;
 using SPDbFileExtractor.Framework.Entities;
@@ -24,16 +25,17 @@ namespace SPDbFileExtractor.Tests
         [Theory]
         [InlineData("Version15")]
         [InlineData("MissingTable")]
-        [InlineData("Unknown")]
         public void VerifyDbVersionRejectsOtherDatabases(string database)
         {
             Assert.False(ContentDbManager.VerifyDbVersion(StandIn.ConnectionString(database)));
         }
 
         [Fact]
-        public void VerifyDbVersionThrowsOnABlankConnectionString()
+        public void VerifyDbVersionThrowsOnABlankConnectionStringOrAFailedLogin()
         {
             Assert.Throws<ArgumentNullException>(() => ContentDbManager.VerifyDbVersion(" "));
+            SqlException error = Assert.Throws<SqlException>(() => ContentDbManager.VerifyDbVersion(StandIn.ConnectionString("Unknown")));
+            Assert.Contains("Cannot open database", error.Message);
         }
 
         [Fact]

@@ -18,7 +18,8 @@ namespace SPDbFileExtractor.Framework.Code
         /// Ensures that provided database is correct version of SharePoint content database.
         /// </summary>
         /// <param name="connectionString">Connection string to database.</param>
-        /// <returns>True if verification completes without error; otherwise false.</returns>
+        /// <returns>True if verification completes without error; otherwise false. A connection
+        /// that fails to open throws its own error.</returns>
         public static bool VerifyDbVersion(string connectionString)
         {
             // Whitespace-only strings are also rejected, though the exception type names a null
@@ -29,6 +30,7 @@ namespace SPDbFileExtractor.Framework.Code
             string selectCommand = SqlBuilder.GetVersionSelectCommand();
             string validationCommand = SqlBuilder.GetTableValidationCommand();
             DataTable dataTable = new DataTable();
+            bool opened = false;
             try
             {
                 using (SqlConnection connection = new SqlConnection(connectionString))
@@ -36,6 +38,7 @@ namespace SPDbFileExtractor.Framework.Code
                     // The table check runs first so that a database without the expected tables
                     // fails here rather than at the version lookup.
                     connection.Open();
+                    opened = true;
 
                     // Attempt to execute command against the expected tables
                     using (SqlCommand versionCommand = new SqlCommand(validationCommand, connection)) { versionCommand.ExecuteNonQuery(); }
@@ -60,10 +63,10 @@ namespace SPDbFileExtractor.Framework.Code
                     return true;
                 }
             }
-            catch
+            catch when (opened)
             {
-                // Any failure, including a login error or missing table, is reported as an
-                // unsupported database rather than rethrown.
+                // A failure once connected, such as a missing table, is reported as an
+                // unsupported database; a login error or unreachable server is not caught.
                 ConnectionManager.ConnectionValid = false;
                 return false;
             }

@@ -52,8 +52,8 @@ namespace SPDbFileExtractor.Framework.Entities
             foreach (DataRow r in table.Rows)
             {
                 FileContent newItem = new FileContent();
-                // A null Content column causes this cast to throw.
-                newItem.Content = (byte[])r["Content"];
+                // A null Content column, such as externally stored content, gives a null Content.
+                newItem.Content = r["Content"] as byte[];
                 newItem.FileId = new Guid(r["FileId"].ToString());
                 newItem.InternalVersion = (int)r["InternalVersion"];
                 

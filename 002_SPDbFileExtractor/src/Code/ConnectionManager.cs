@@ -47,8 +47,8 @@ namespace SPDbFileExtractor.Code
                         }
                         else
                         {
-                            // VerifyDbVersion returns false instead of throwing, so an unreachable
-                            // server also ends up in this branch.
+                            // An unreachable server or a refused login throws, and the catch below
+                            // shows its error.
                             bool validDbVersion = ContentDbManager.VerifyDbVersion(dcd.ConnectionString);
                             if (!validDbVersion)
                             {

@@ -12,7 +12,8 @@ namespace SPDbFileExtractor.Code
         /// <summary>
         /// True only when the fixed Versions row exists and its Version starts with "14.0":
         /// "14.0.1" passes, "15.0.1" fails. A blank or whitespace string throws before connecting.
-        /// Every later failure, including an unreachable server, returns false.
+        /// A connection that fails to open, such as an unreachable server, throws its own error;
+        /// every later failure returns false.
         /// </summary>
         internal static bool VerifyDbVersion(string connectionString)
         {
@@ -22,12 +23,14 @@ namespace SPDbFileExtractor.Code
             string selectQuery = SqlBuilder.GetVersionSelectCommand();
 
             DataTable versionDataTable = new DataTable();
+            bool opened = false;
 
             try
             {
                 using (SqlConnection sqlConn = new SqlConnection(connectionString))
                 {
                     sqlConn.Open();
+                    opened = true;
 
                     using (SqlDataAdapter sda = new SqlDataAdapter(selectQuery, sqlConn))
                     {
@@ -44,7 +47,7 @@ namespace SPDbFileExtractor.Code
 
                 return true;
             }
-            catch
+            catch when (opened)
             {
                 return false;
             }

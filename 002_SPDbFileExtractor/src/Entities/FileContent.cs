@@ -25,7 +25,7 @@ namespace SPDbFileExtractor.Entities
         /// <summary>
         /// Returns null for a null or empty table; otherwise maps every row and keeps the first.
         /// FileId goes through ToString, so a Guid or a string column both parse. A NULL Content
-        /// throws InvalidCastException.
+        /// gives a null Content.
         /// </summary>
         internal static FileContent GetSingleItemFromTable(DataTable table)
         {
@@ -37,7 +37,7 @@ namespace SPDbFileExtractor.Entities
             foreach (DataRow dr in table.Rows)
             {
                 FileContent item = new FileContent();
-                item.Content = (byte[])dr["Content"];
+                item.Content = dr["Content"] as byte[];
                 item.FileId = new Guid((string)dr["FileId"].ToString());
                 item.InternalVersion = (int)dr["InternalVersion"];
 
