@@ -21,7 +21,7 @@ case "${1:-}" in
     mono stubs/SqlServer/bin/Debug/net48/SqlServer.exe "${SQLSERVER_PORT:-1433}" stubs/SqlServer/data &
     server=$!
     trap 'kill $server' EXIT
-    mono 002_SPDbFileExtractor/bin/Debug/net48/SPDbFileExtractor.exe
+    mono SPDbFileExtractor/bin/Debug/net48/SPDbFileExtractor.exe
     ;;
   *)
     echo "usage: $0 test|start" >&2
