@@ -256,14 +256,12 @@ namespace SPDbFileExtractor.Forms
 
 		private void gvVersions_CellContentClick(object sender, DataGridViewCellEventArgs e)
 		{
-			// Column 6 is the "download" button column, by its position in the designer's AddRange
-			// order; reordering the columns breaks this check. RowIndex is -1 for header clicks.
-			if (e.ColumnIndex == 6 && e.RowIndex >= 0)
+			// Only the "download" button column saves; RowIndex is -1 for header clicks.
+			if (e.ColumnIndex == download.Index && e.RowIndex >= 0)
 			{
 				try
 				{
-					int rowIndex = e.RowIndex;
-					DataGridViewRow gridRow = gvVersions.Rows[rowIndex];
+					DataGridViewRow gridRow = gvVersions.Rows[e.RowIndex];
 					// The hidden fileId and internalVersion columns carry the keys the save needs.
 					// ToString before new Guid accepts either a Guid or a string cell value.
 					object fileId = gridRow.Cells["fileId"].Value;
