@@ -38,13 +38,13 @@ namespace SPDbFileExtractor.Entities
             {
                 FileContent item = new FileContent();
                 item.Content = dr["Content"] as byte[];
-                item.FileId = new Guid((string)dr["FileId"].ToString());
+                item.FileId = new Guid(dr["FileId"].ToString());
                 item.InternalVersion = (int)dr["InternalVersion"];
 
                 items.Add(item);
             }
 
-            return items.First<FileContent>();
+            return items.First();
         }
     }
 }
