@@ -41,7 +41,7 @@ namespace SPDbFileExtractor.Framework.Code
                     opened = true;
 
                     // Attempt to execute command against the expected tables
-                    using (SqlCommand versionCommand = new SqlCommand(validationCommand, connection)) { versionCommand.ExecuteNonQuery(); }
+                    using (SqlCommand validationSqlCommand = new SqlCommand(validationCommand, connection)) { validationSqlCommand.ExecuteNonQuery(); }
 
                     // Attempt to verify DB version
                     using (SqlDataAdapter selectAdapter = new SqlDataAdapter(selectCommand, connection)) { selectAdapter.Fill(dataTable); }

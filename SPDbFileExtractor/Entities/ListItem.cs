@@ -92,7 +92,7 @@ namespace SPDbFileExtractor.Entities
             if (table == null || table.Rows.Count == 0)
                 return new List<ListItem>();
 
-            List<ListItem> _newInstance = new List<ListItem>();
+            List<ListItem> result = new List<ListItem>();
 
 
             foreach (DataRow row in table.Rows)
@@ -116,10 +116,10 @@ namespace SPDbFileExtractor.Entities
                     UIVersion = (int)row["UIVersion"],
                     WebId = new Guid(row["WebId"].ToString()),
                 };
-                _newInstance.Add(_item);
+                result.Add(_item);
             }
 
-            return _newInstance;
+            return result;
         }
     }
 }

@@ -68,7 +68,7 @@ namespace SPDbFileExtractor.Entities
             if(table == null || table.Rows.Count == 0)
                 return new List<Site>();
 
-            List<Site> _newInstance = new List<Site>();
+            List<Site> result = new List<Site>();
 
             foreach (DataRow row in table.Rows)
             {
@@ -82,10 +82,10 @@ namespace SPDbFileExtractor.Entities
                     PortalUrl = row["PortalUrl"] as string,
                     SiteId = new Guid(row["SiteId"].ToString()),
                 };
-                _newInstance.Add(_item);
+                result.Add(_item);
             }
 
-            return _newInstance;
+            return result;
         }
     }
 }

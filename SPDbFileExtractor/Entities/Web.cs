@@ -71,7 +71,7 @@ namespace SPDbFileExtractor.Entities
             if (table == null || table.Rows.Count == 0)
                 return new List<Web>();
 
-            List<Web> _newInstance = new List<Web>();
+            List<Web> result = new List<Web>();
 
             foreach (DataRow row in table.Rows)
             {
@@ -85,9 +85,9 @@ namespace SPDbFileExtractor.Entities
                     Title = row["Title"] as string,
                     WebId = new Guid(row["WebId"].ToString()),
                 };
-                _newInstance.Add(_item);
+                result.Add(_item);
             }
-            return _newInstance;
+            return result;
         }
     }
 }

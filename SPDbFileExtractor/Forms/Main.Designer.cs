@@ -34,7 +34,7 @@ namespace SPDbFileExtractor.Forms
 			this.lblConnString = new System.Windows.Forms.Label();
 			this.tbConnectionString = new System.Windows.Forms.TextBox();
 			this.gbContent = new System.Windows.Forms.GroupBox();
-			this.lvlVersions = new System.Windows.Forms.Label();
+			this.lblVersions = new System.Windows.Forms.Label();
 			this.gvVersions = new System.Windows.Forms.DataGridView();
 			this.lblItem = new System.Windows.Forms.Label();
 			this.comboItems = new System.Windows.Forms.ComboBox();
@@ -107,7 +107,7 @@ namespace SPDbFileExtractor.Forms
 			// 
 			this.gbContent.BackColor = System.Drawing.SystemColors.InactiveCaption;
 			this.gbContent.BackgroundImage = ((System.Drawing.Image)(resources.GetObject("gbContent.BackgroundImage")));
-			this.gbContent.Controls.Add(this.lvlVersions);
+			this.gbContent.Controls.Add(this.lblVersions);
 			this.gbContent.Controls.Add(this.gvVersions);
 			this.gbContent.Controls.Add(this.lblItem);
 			this.gbContent.Controls.Add(this.comboItems);
@@ -126,15 +126,15 @@ namespace SPDbFileExtractor.Forms
 			this.gbContent.TabStop = false;
 			this.gbContent.Text = "Content selection";
 			// 
-			// lvlVersions
+			// lblVersions
 			// 
-			this.lvlVersions.AutoSize = true;
-			this.lvlVersions.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-			this.lvlVersions.Location = new System.Drawing.Point(7, 156);
-			this.lvlVersions.Name = "lvlVersions";
-			this.lvlVersions.Size = new System.Drawing.Size(47, 13);
-			this.lvlVersions.TabIndex = 10;
-			this.lvlVersions.Text = "Versions";
+			this.lblVersions.AutoSize = true;
+			this.lblVersions.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+			this.lblVersions.Location = new System.Drawing.Point(7, 156);
+			this.lblVersions.Name = "lblVersions";
+			this.lblVersions.Size = new System.Drawing.Size(47, 13);
+			this.lblVersions.TabIndex = 10;
+			this.lblVersions.Text = "Versions";
 			// 
 			// gvVersions
 			// 
@@ -341,7 +341,7 @@ namespace SPDbFileExtractor.Forms
 		private System.Windows.Forms.ComboBox comboItems;
 		private System.Windows.Forms.Label lblItem;
 		private System.Windows.Forms.DataGridView gvVersions;
-		private System.Windows.Forms.Label lvlVersions;
+		private System.Windows.Forms.Label lblVersions;
 		private System.Windows.Forms.DataGridViewTextBoxColumn versionNumber;
 		private System.Windows.Forms.DataGridViewTextBoxColumn internalVersion;
 		private System.Windows.Forms.DataGridViewTextBoxColumn fileId;
